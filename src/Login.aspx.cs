@@ -1,0 +1,136 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Data.SqlClient;
+using System.Data;
+using System.Configuration;
+
+namespace MiriTra
+{
+    public partial class Login : System.Web.UI.Page
+    {
+        String CS = ConfigurationManager.ConnectionStrings["VALMEMEXConnectionStr"].ConnectionString;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            if (!IsPostBack && Request.Cookies["loginname"] != null && Request.Cookies["PWD"] != null)
+            {
+                txtuserloginName.Text = Request.Cookies["loginname"].Value;
+                txtuserloginpass.Attributes.Add("value",Request.Cookies["PWD"].Value);
+                CheckBox1.Checked = true;
+            }
+        }
+        
+        public string scalarReturn(string q)
+        {
+            using (SqlConnection cn = new SqlConnection(CS))
+            {
+                cn.Open();
+
+                SqlCommand cmd = new SqlCommand(q, cn);
+                string x=cmd.ExecuteScalar().ToString();
+                return x;
+            }
+        }
+        private string scalarReturn(string q, string loginName, string loginPassword)
+        {
+            using (SqlConnection cn = new SqlConnection(CS))
+            {
+                cn.Open();
+
+                SqlCommand cmd = new SqlCommand(q, cn);
+                cmd.Parameters.AddWithValue("@login_name", loginName);
+                cmd.Parameters.AddWithValue("@login_password", loginPassword);
+                string x = cmd.ExecuteScalar().ToString();
+                return x;
+            }
+        }
+        public static string Hash(string value)
+        {
+            return Convert.ToBase64String(
+                System.Security.Cryptography.SHA256.Create()
+                .ComputeHash(Encoding.UTF8.GetBytes(value)));
+        }
+        protected void btnsignin_Click(object sender, EventArgs e)
+        {
+            
+                string uloginname, upassword, sypswd;
+                uloginname = txtuserloginName.Text;
+                upassword = txtuserloginpass.Text;
+                sypswd = Hash(upassword);
+                
+                
+                string validate;
+                validate = scalarReturn("select count(*) from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, sypswd);
+            
+            // Remember Password Security remember me option
+            if (CheckBox1.Checked)
+            {
+                Response.Cookies["loginname"].Value = txtuserloginName.Text;
+                Response.Cookies["PWD"].Value = txtuserloginpass.Text;
+                Response.Cookies["loginname"].Expires = DateTime.Now.AddDays(15);
+                Response.Cookies["PWD"].Expires = DateTime.Now.AddDays(15);
+            }
+            else
+            {
+                Response.Cookies["loginname"].Expires = DateTime.Now.AddDays(-1);
+                Response.Cookies["PWD"].Expires = DateTime.Now.AddDays(-1);
+            }
+
+            // Validation check wether user exist in database or not
+            if (validate.Equals("0"))
+            {
+                string msg1 = "Invalid user name and/or password. Please Try Again.";
+                string funSuccess = "window.onload = function(){ alert('";
+                funSuccess += msg1;
+                funSuccess += "')};";
+                ClientScript.RegisterStartupScript(this.GetType(), "ErrorMessage", funSuccess, true);
+                return;
+            }
+
+            
+                Session["regdid"] = scalarReturn("select id,  role_id, login_name from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, sypswd);
+           
+            validate=scalarReturn("select role_id,login_name from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, sypswd);
+
+            // User Role decison in database and redirect to the page of the user role
+            if (validate.Equals("1"))
+            {
+                Session["Adminname"] = txtuserloginName.Text;
+                Session["role"] = validate;
+
+                Response.Redirect("~/Admin/AdminHome.aspx");
+            }
+            else if (validate.Equals("2"))
+            {
+                Session["loginname"] = txtuserloginName.Text;
+                Session["role"] = validate;
+                Response.Redirect("~/Students/StudentHome.aspx");
+
+            }
+            else if (validate.Equals("3"))
+            {
+                Session["Staffname"] = txtuserloginName.Text;
+                Session["role"] = validate;
+                Response.Redirect("~/Staffs/StaffHome.aspx");
+
+            }
+            else
+            {
+                Session.RemoveAll();
+                Session.Abandon();
+                Response.Redirect("Login.aspx");
+               
+            }
+            
+        }
+
+        protected void btnCancel_Click(object sender, EventArgs e)
+        {
+            Response.Redirect("rpshomepage.aspx");
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MiriTra
+{
+    public partial class VALMEMEXMaster
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.ContentPlaceHolder ContentPlaceHolder1;
+    }
+}
