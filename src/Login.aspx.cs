@@ -130,7 +130,7 @@ namespace MiriTra
 
         protected void btnCancel_Click(object sender, EventArgs e)
         {
-            Response.Redirect("rpshomepage.aspx");
+            Response.Redirect("VALMEMEXHomepage.aspx");
         }
     }
 }
