@@ -295,7 +295,7 @@ namespace MiriTra.Admin
                     {
                         // The filter is added to the join's ON clause with AND, which works
                         // because an inner join keeps only rows matching the whole ON condition.
-                        selectSQL += " AND tblclass.classid LIKE @classid + '%'";
+                        selectSQL += " AND tblclass.classid = @classid";
                         cmd.Parameters.AddWithValue("@classid", this.ddlclass.SelectedItem.Value);
                     }
                     cmd.CommandText = selectSQL;
