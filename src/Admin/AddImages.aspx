@@ -16,7 +16,7 @@
             <p>Image <asp:FileUpload ID="FileUpload1" runat="server" /></p>
             <p><asp:Button ID="btnUpload" runat="server" Text="Upload" OnClick="BtnSubmit_Click" />
                 <asp:Label ID="Labelmsg" runat="server" /></p>
-            <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false"
+            <asp:GridView ID="GridView1" runat="server" AutoGenerateColumns="false" ShowHeaderWhenEmpty="true"
                 OnRowCommand="GridView1_RowCommand" OnRowDeleting="GridView1_RowDeleting"
                 OnRowEditing="GridView1_RowEditing" OnPageIndexChanging="GridView1_PageIndexChanging"
                 OnSelectedIndexChanged="OnSelectedIndexChanged">

@@ -20,7 +20,6 @@ namespace MiriTra.Admin
             if (!IsPostBack)
             {
                 BindImageGrid();
-                if (GridView1.HeaderRow == null) return;
                 this.GridView1.HeaderRow.Cells[0].Attributes["data-class"] = "expand";
                 this.GridView1.HeaderRow.Cells[1].Attributes["data-hide"] = "phone";
                 this.GridView1.HeaderRow.Cells[2].Attributes["data-hide"] = "phone";
