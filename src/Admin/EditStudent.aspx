@@ -1,0 +1,51 @@
+<%@ Page Title="Edit Student" Language="C#" MasterPageFile="~/Admin/AdminMaster.Master" AutoEventWireup="true" CodeBehind="EditStudent.aspx.cs" Inherits="MiriTra.Admin.EditStudent" %>
+<asp:Content ID="Content1" ContentPlaceHolderID="ContentPlaceHolder1" runat="server">
+    <script>
+        function Showalert(name) {
+            alert('The record of ' + name + ' has been updated.');
+        }
+    </script>
+    <h2>Edit Student</h2>
+    <table>
+        <tr><td><asp:Label ID="Label1" runat="server" Text="Registration ID" /></td><td><asp:Label ID="regdid" runat="server" /></td></tr>
+        <tr><td>Photo</td><td><asp:Image ID="img_binary" runat="server" Width="120" Visible="false" /></td></tr>
+        <tr><td>Student Name</td><td><asp:TextBox ID="txtstudentname" runat="server" /></td></tr>
+        <tr><td>Father's Name</td><td><asp:TextBox ID="txtfathername" runat="server" /></td></tr>
+        <tr><td>Mother's Name</td><td><asp:TextBox ID="txtmothername" runat="server" /></td></tr>
+        <tr><td>Date of Birth (BS)</td><td><asp:TextBox ID="txtdob" runat="server" /></td></tr>
+        <tr><td>Gender</td><td>
+            <asp:DropDownList ID="ddlgender" runat="server">
+                <asp:ListItem>Male</asp:ListItem>
+                <asp:ListItem>Female</asp:ListItem>
+                <asp:ListItem>Other</asp:ListItem>
+            </asp:DropDownList></td></tr>
+        <tr><td>Category</td><td>
+            <asp:DropDownList ID="ddlcategory" runat="server">
+                <asp:ListItem>General</asp:ListItem>
+                <asp:ListItem>OBC</asp:ListItem>
+                <asp:ListItem>SC</asp:ListItem>
+                <asp:ListItem>ST</asp:ListItem>
+            </asp:DropDownList></td></tr>
+        <tr><td>Religion</td><td>
+            <asp:DropDownList ID="ddlreligion" runat="server">
+                <asp:ListItem>Hindu</asp:ListItem>
+                <asp:ListItem>Buddhist</asp:ListItem>
+                <asp:ListItem>Muslim</asp:ListItem>
+                <asp:ListItem>Christian</asp:ListItem>
+                <asp:ListItem>Other</asp:ListItem>
+            </asp:DropDownList></td></tr>
+        <tr><td>Admission Date (BS)</td><td><asp:TextBox ID="txtadmdate" runat="server" /></td></tr>
+        <tr><td>Mobile No</td><td><asp:TextBox ID="txtmobileno" runat="server" /></td></tr>
+        <tr><td>Address</td><td><asp:TextBox ID="txtaddress" runat="server" /></td></tr>
+        <tr><td>Student Type</td><td>
+            <asp:DropDownList ID="ddlstudenttype" runat="server">
+                <asp:ListItem>Day Scholar</asp:ListItem>
+                <asp:ListItem>Hosteller</asp:ListItem>
+            </asp:DropDownList></td></tr>
+        <tr><td>Bus Route</td><td><asp:DropDownList ID="ddlbusroute" runat="server" /></td></tr>
+        <tr><td>Class</td><td><asp:DropDownList ID="ddlclass" runat="server" /></td></tr>
+        <tr><td></td><td>
+            <asp:Button ID="btnUpdate" runat="server" Text="Update" OnClick="btnUpdate_Click" />
+            <asp:Button ID="btnCancel" runat="server" Text="Cancel" OnClick="btnCancel_Click" /></td></tr>
+    </table>
+</asp:Content>
