@@ -159,7 +159,7 @@ namespace MiriTra.Admin
                 // JavaScriptStringEncode escapes quotes and backslashes so the name stays inside
                 // the single-quoted string literal. The script calls a client-side function named
                 // Showalert.
-                ScriptManager.RegisterStartupScript(this, this.GetType(), "ShowSuccess", "javascript:Showalert('" + HttpUtility.JavaScriptStringEncode(txtstudentname.Text) + "')", true);
+                ClientScript.RegisterStartupScript(this.GetType(), "ShowSuccess", "javascript:Showalert('" + HttpUtility.JavaScriptStringEncode(txtstudentname.Text) + "')", true);
             }
             
         }
