@@ -7,7 +7,6 @@ namespace SiteTests;
 [Collection("site")]
 public class StudentTests(Site site)
 {
-    static int nextId = 6000;
     static readonly byte[] Photo = [0x89, 0x50, 0x4E, 0x47, 1, 2, 3, 4];
 
     /// <summary>A class and a bus route (made by other admin pages), returning their ids.</summary>
@@ -21,7 +20,7 @@ public class StudentTests(Site site)
     /// <summary>Puts a student straight into tblStudent, returning the student id.</summary>
     int AddStudent(string name, long classId = 1, long routeId = 1, string regdid = null)
     {
-        var id = Interlocked.Increment(ref nextId);
+        var id = Convert.ToInt32(site.Scalar("SELECT IFNULL(MAX(studentid), 0) + 1 FROM tblStudent"));
         site.Sql("INSERT INTO tblStudent(studentid,sessionid,classid,busrouteid,studentname,regdid,fathername,mothername,dob,gender,category,religion,admissiondate,address,mobileno,photo,studenttype) " +
                  "VALUES (@id,1,@c,@r,@n,@regd,'Father ' || @n,'Mother ' || @n,'2065-01-02','Female','SC','Buddhist','2075-03-04','Kathmandu','9800000000',@p,'Hosteller')",
             ("@id", id), ("@c", classId), ("@r", routeId), ("@n", name), ("@regd", regdid ?? "STD00" + id), ("@p", Photo));
@@ -38,7 +37,7 @@ public class StudentTests(Site site)
     public void RegistrationStoresTheStudentWithPhotoAndDiscountAndShowsTheNextIds()
     {
         var (classId, routeId) = ClassAndRoute("Reg");
-        site.Sql("INSERT INTO tblsession(Session,status) VALUES ('2090-2091','Active'), ('1990-1991','Inactive')");
+        site.Sql("INSERT INTO tblSession(SessionID,Session,Status) VALUES (6901,'2090-2091','Active'), (6902,'1990-1991','Inactive')");
         var browser = LoginTests.Admin();
         var page = browser.Get("Admin/StudentRegistration.aspx");
         var id = int.Parse(page.Value("lblstudentid"));
