@@ -28,7 +28,7 @@
             <asp:HyperLinkField Text="Edit" DataNavigateUrlFields="studentid" DataNavigateUrlFormatString="EditStudent.aspx?studentid={0}" />
             <asp:TemplateField>
                 <ItemTemplate>
-                    <asp:LinkButton ID="lnkDelete" runat="server" Text="Delete" CommandName="DeleteRecord"
+                    <asp:LinkButton ID="lnkDelete" runat="server" Text="Delete" CommandName="Delete"
                         CommandArgument='<%# Eval("studentid") %>' OnClientClick="return confirm('Delete this record?');" />
                 </ItemTemplate>
             </asp:TemplateField>

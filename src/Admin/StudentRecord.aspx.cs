@@ -94,7 +94,7 @@ namespace MiriTra.Admin
         protected void gvStudents_RowCommand(object sender, GridViewCommandEventArgs e)
         {
             //This is for confirm delete alert
-            if (e.CommandName == "DeleteRecord")
+            if (e.CommandName == "Delete")
             {
                 // Retrieve the row index stored in the 
                 // CommandArgument property.
