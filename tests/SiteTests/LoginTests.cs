@@ -27,7 +27,7 @@ public class LoginTests
     {
         var page = browser.Get("/");
         Assert.Contains("Welcome to VALMEMEX School", page.Text);
-        Assert.NotNull(page.Doc.QuerySelector("a[href='Login.aspx']"));
+        Assert.NotNull(page.Doc.QuerySelector("a[href='/Login.aspx']"));
     }
 
     [Fact]
