@@ -194,7 +194,7 @@ namespace MiriTra.Admin
             if (result == 1)
             {
                 
-                ScriptManager.RegisterStartupScript(Page, GetType(), "ShowSuccess", "javascript:Showalert('" + HttpUtility.JavaScriptStringEncode(txtname.Text) + "')", true);
+                ClientScript.RegisterStartupScript(GetType(), "ShowSuccess", "javascript:Showalert('" + HttpUtility.JavaScriptStringEncode(txtname.Text) + "')", true);
                 
             }
         }

@@ -57,8 +57,8 @@ namespace MiriTra.Admin
                             gvFeepayments.DataBind();
 
                             // Field<decimal> throws on a DBNull value, so a single null amount in
-                            // any row stops the whole bind. With no rows, each Sum returns 0 and
-                            // the footer shows 0.
+                            // any row stops the whole bind. With no rows the grid creates no footer,
+                            // so no totals are written.
                             decimal totalamount = dt.AsEnumerable().Sum(row => row.Field<decimal>("totalfee"));
                             decimal Firstinstatllment = dt.AsEnumerable().Sum(row => row.Field<decimal>("firstinst"));
                             decimal SecondInstall = dt.AsEnumerable().Sum(row => row.Field<decimal>("secondinst"));
@@ -71,6 +71,7 @@ namespace MiriTra.Admin
                             // Footer cells are addressed by position, so these indexes must match
                             // the grid's column order in the markup. Adding, removing or
                             // reordering a column moves every total under the wrong heading.
+                            if (gvFeepayments.FooterRow == null) return;
                             gvFeepayments.FooterRow.Cells[2].Text = "Total";
                             gvFeepayments.FooterRow.Cells[2].HorizontalAlign = HorizontalAlign.Right;
                             // Cells 7, 8, 10, 12, 14, 16 and 17 carry the amounts. The gaps at 9,
@@ -184,6 +185,7 @@ namespace MiriTra.Admin
 
                         // Same positional footer layout as BindGrid; both places must change
                         // together if the columns change.
+                        if (gvFeepayments.FooterRow == null) return;
                         gvFeepayments.FooterRow.Cells[2].Text = "Total";
                         gvFeepayments.FooterRow.Cells[2].HorizontalAlign = HorizontalAlign.Right;
                         gvFeepayments.FooterRow.Cells[7].Text = totalamount.ToString();
@@ -246,6 +248,7 @@ namespace MiriTra.Admin
 
                         // Totals cover only the filtered rows, so the footer always agrees with
                         // what the grid shows.
+                        if (gvFeepayments.FooterRow == null) return;
                         gvFeepayments.FooterRow.Cells[2].Text = "Total";
                         gvFeepayments.FooterRow.Cells[2].HorizontalAlign = HorizontalAlign.Right;
                         gvFeepayments.FooterRow.Cells[7].Text = totalamount.ToString();
