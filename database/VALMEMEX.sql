@@ -34,7 +34,7 @@ GO
 CREATE TABLE tblBusRoute (
     BusRouteID INT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     BusRouteName NVARCHAR(200) NULL,
-    BusRouteFee DECIMAL(18,2) NULL,
+    BusRouteFee DECIMAL NULL,
     IsActive BIT NULL
 )
 GO
@@ -44,7 +44,7 @@ CREATE TABLE tblfeeplan (
     classid INT NULL,
     sessionid INT NULL,
     feename NVARCHAR(200) NULL,
-    feeamount DECIMAL(18,2) NULL
+    feeamount DECIMAL NULL
 )
 GO
 
@@ -52,7 +52,7 @@ CREATE TABLE tbldiscount (
     discountid INT IDENTITY(1,1) NOT NULL PRIMARY KEY,
     classid INT NULL,
     studentid INT NULL,
-    totaldiscount DECIMAL(18,2) NULL,
+    totaldiscount DECIMAL NULL,
     particulars NVARCHAR(200) NULL
 )
 GO

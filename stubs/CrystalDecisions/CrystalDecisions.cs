@@ -112,7 +112,7 @@ namespace CrystalDecisions.CrystalReports.Engine
         // A one-page PDF whose text is the title followed by one line a row.
         static byte[] Pdf(string title, List<string> lines)
         {
-            var text = new StringBuilder("BT /F1 9 Tf 30 800 Td 12 TL\n");
+            var text = new StringBuilder("BT /F1 8 Tf 30 800 Td 11 TL\n");
             foreach (string line in new[] { title }.Concat(lines))
                 text.Append('(').Append(line.Replace("\\", "\\\\").Replace("(", "\\(").Replace(")", "\\)")).Append(") Tj T*\n");
             text.Append("ET");
@@ -120,7 +120,7 @@ namespace CrystalDecisions.CrystalReports.Engine
             {
                 "<< /Type /Catalog /Pages 2 0 R >>",
                 "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
-                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 842 842] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 1190 842] /Contents 4 0 R /Resources << /Font << /F1 5 0 R >> >> >>",
                 "<< /Length " + Encoding.ASCII.GetByteCount(text.ToString()) + " >>\nstream\n" + text + "\nendstream",
                 "<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>"
             };
