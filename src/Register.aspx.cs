@@ -46,7 +46,7 @@ namespace MiriTra
                     conn.Open();
                     if (txtPassword.Text == confirmPassword.Text)
                     {
-                        cmdemail = new SqlCommand("insert into tbl_user_login (user_name,login_email,login_password,role_id,phone_no,createddate) Values(@user_name,@login_email,@login_password,@role_id,@phone_no,@createddate)", conn);
+                        cmdemail = new SqlCommand("insert into tbl_user_login (user_name,login_name,login_email,login_password,role_id,phone_no,createddate) Values(@user_name,@user_name,@login_email,@login_password,@role_id,@phone_no,@createddate)", conn);
                         cmdemail.Parameters.AddWithValue("user_name", txtUserName.Text);
                         cmdemail.Parameters.AddWithValue("login_email", txtEmail.Text);
                         cmdemail.Parameters.AddWithValue("login_password", Hash(txtPassword.Text));

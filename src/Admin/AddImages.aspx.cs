@@ -64,6 +64,7 @@ namespace MiriTra.Admin
                         else
                         {
                             Response.Write("You can upload only jpg, gif, swf, bmp files…");
+                            return;
                         }
                     }
                     catch (Exception ex)

@@ -167,14 +167,15 @@ namespace MiriTra.Admin
 
         }
         /// <summary>
-        /// Saves instalments, totals and status; the WHERE uses studentid, not FPId, so all payment
-        /// rows of that student are overwritten.
+        /// Saves instalments, totals and the status worked out again from the balance, for the
+        /// payment named by FPId.
         /// </summary>
         protected void btnUpdate_Click(object sender, EventArgs e)
         {
+            ShowFeeStatus();
             con.Open();
-            SqlCommand cmd = new SqlCommand("update tblfeepayment Set firstinst=@firstinst,date1=@date1,secondinst=@secondinst,date2=@date2,thirdinst=@thirdinst,date3=@date3,fourthinst=@fourthinst,date4=@date4,totalreceived=@totalreceived,totalbalance=@totalbalance,feestatus=@feestatus where studentid=@studentid", con);
-            cmd.Parameters.AddWithValue("@studentid", txtstudentid.Text);
+            SqlCommand cmd = new SqlCommand("update tblfeepayment Set firstinst=@firstinst,date1=@date1,secondinst=@secondinst,date2=@date2,thirdinst=@thirdinst,date3=@date3,fourthinst=@fourthinst,date4=@date4,totalreceived=@totalreceived,totalbalance=@totalbalance,feestatus=@feestatus where FPId=@FPId", con);
+            cmd.Parameters.AddWithValue("@FPId", feepaymentid);
             cmd.Parameters.AddWithValue("@firstinst", inst1.Text);
             cmd.Parameters.AddWithValue("@date1", txtdate1.Text);
             cmd.Parameters.AddWithValue("@secondinst", inst2.Text);
@@ -189,8 +190,7 @@ namespace MiriTra.Admin
            
             int result = cmd.ExecuteNonQuery();
             con.Close();
-            // The success alert appears only when exactly one row changed; several rows for the
-            // student means no alert.
+            // The success alert appears when the payment row was changed.
             if (result == 1)
             {
                 

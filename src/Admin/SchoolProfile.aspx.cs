@@ -83,7 +83,7 @@ namespace MiriTra.Admin
                     cn.Open();
                     {
                         //// =========== sql query for update the user detail ==================//  
-                        string updateUsermaster = "UPDATE tbl_user_login SET user_name = @user_name, login_password=@login_password where role_id = @role_id";
+                        string updateUsermaster = "UPDATE tbl_user_login SET user_name = @user_name, login_name = @user_name, login_password=@login_password where role_id = @role_id";
 
                         using (SqlCommand insertusermaster = new SqlCommand(updateUsermaster, cn))
                         {

@@ -152,7 +152,8 @@ namespace MiriTra.Admin
             this.ddlstaffname.Text = gvrow.Cells[1].Text;
             this.txtdate.Text = gvrow.Cells[3].Text;
             this.txtamount.Text = gvrow.Cells[4].Text;
-            this.txtparticulars.Text = gvrow.Cells[5].Text;
+            // The grid HTML-encodes its cells and writes an empty one as &nbsp;.
+            this.txtparticulars.Text = HttpUtility.HtmlDecode(gvrow.Cells[5].Text.Replace("&nbsp;", ""));
             //make submit button invisible while displaying values on the controls
             btnsubmit.Visible = false;
             //enabling the update button to update the gridview records

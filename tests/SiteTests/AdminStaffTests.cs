@@ -128,8 +128,19 @@ public class AdminStaffTests(Site site)
         Assert.Equal("2025-01-10", page.Value("txtdate"));
         Assert.Equal("festival", page.Value("txtparticulars"));
         Assert.NotNull(page.Doc.QuerySelector($"select[id$='ddlstaffname'] option[selected][value='{id}']"));
-        page = admin.Post(page, new() { ["txtamount"] = "800", ["txtparticulars"] = "rent " + tag }, "btnUpdate");
-        Assert.Equal(800.0, Convert.ToDouble(site.Scalar($"select amount from tbladvance where staffid = {id} and particulars = 'rent {tag}'")));
+        page = admin.Post(page, new() { ["txtamount"] = "800", ["txtparticulars"] = "rent & fuel " + tag }, "btnUpdate");
+        Assert.Equal(800.0, Convert.ToDouble(site.Scalar($"select amount from tbladvance where staffid = {id} and particulars = 'rent & fuel {tag}'")));
+
+        // View then Update keeps the particulars as stored, encoded characters and empty ones alike.
+        foreach (var particulars in new[] { "rent & fuel " + tag, "" })
+        {
+            site.Sql("update tbladvance set particulars = @p where staffid = @s", ("@p", particulars), ("@s", id));
+            page = admin.Post(admin.Get("Admin/StaffAdvance.aspx"), new() { ["txtSearch"] = "Hari" + tag }, "btnsearch");
+            page = admin.Post(page, button: ButtonIn(page, "Hari" + tag, "View"));
+            Assert.Equal(particulars, page.Value("txtparticulars"));
+            admin.Post(page, new() { ["txtamount"] = "900" }, "btnUpdate");
+            Assert.Equal(particulars, site.Scalar($"select particulars from tbladvance where staffid = {id} and amount = 900"));
+        }
 
         page = admin.Post(admin.Get("Admin/StaffAdvance.aspx"), new() { ["txtSearch"] = "Hari" + tag }, "btnsearch");
         page = admin.Post(page, button: ButtonIn(page, "Hari" + tag, "Delete"));
@@ -165,6 +176,13 @@ public class AdminStaffTests(Site site)
         Assert.DoesNotContain(name, page.Text);
         Assert.Equal(0L, site.Scalar($"select count(*) from tblImages where Name = '{name}'"));
         Assert.False(File.Exists(saved));
+
+        // A refused file type stores no row, so the gallery shows no missing picture.
+        page = admin.Post(page, new() { ["ddlContentArea"] = "Image Gallery", ["txtdescription"] = "Notes " + tag },
+            "btnUpload", files: new() { ["FileUpload1"] = ("notes" + tag + ".txt", "notes"u8.ToArray()) });
+        Assert.Contains("You can upload only jpg, gif, swf, bmp files", page.Text);
+        Assert.Equal(0L, site.Scalar($"select count(*) from tblImages where Description = 'Notes {tag}'"));
+        Assert.DoesNotContain("notes" + tag, new Browser().Get("ImageGallery.aspx").Html);
     }
 
     [Theory]
@@ -195,7 +213,7 @@ public class AdminStaffTests(Site site)
     }
 
     [Fact]
-    public void SavedProfileChangesTheAdminPassword()
+    public void SavedProfileChangesTheAdminNameAndPassword()
     {
         var user = site.Scalar("select user_name from tbl_user_login where role_id = 1");
         var password = site.Scalar("select login_password from tbl_user_login where role_id = 1");
@@ -203,15 +221,16 @@ public class AdminStaffTests(Site site)
         {
             var page = admin.Get("Admin/SchoolProfile.aspx");
             Assert.Equal(site.Scalar("select COMPANY from SchoolProfile where ID = 1"), page.Value("txtCompany"));
-            page = admin.Post(page, new() { ["txtpassword"] = "new" + tag, ["txtconfirmpassword"] = "new" + tag, ["txtPhone"] = "0612" + tag }, "btnSubmit");
+            page = admin.Post(page, new() { ["txtusername"] = "head" + tag, ["txtpassword"] = "new" + tag, ["txtconfirmpassword"] = "new" + tag, ["txtPhone"] = "0612" + tag }, "btnSubmit");
 
             Assert.Equal("0612" + tag, page.Value("txtPhone"));
             Assert.EndsWith("/Login.aspx", LoginTests.LogIn(new Browser(), "admin", "admin123").Url.AbsolutePath);
-            Assert.EndsWith("/Admin/AdminHome.aspx", LoginTests.LogIn(new Browser(), "admin", "new" + tag).Url.AbsolutePath);
+            Assert.EndsWith("/Login.aspx", LoginTests.LogIn(new Browser(), "admin", "new" + tag).Url.AbsolutePath);
+            Assert.EndsWith("/Admin/AdminHome.aspx", LoginTests.LogIn(new Browser(), "head" + tag, "new" + tag).Url.AbsolutePath);
         }
         finally
         {
-            site.Sql("update tbl_user_login set user_name = @u, login_password = @p where role_id = 1", ("@u", user), ("@p", password));
+            site.Sql("update tbl_user_login set user_name = @u, login_name = @u, login_password = @p where role_id = 1", ("@u", user), ("@p", password));
         }
     }
 }

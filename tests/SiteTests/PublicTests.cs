@@ -129,6 +129,7 @@ public class PublicTests(Site site)
         Register(user, user + "@example.com", "secret1", "secret1");
         Assert.Equal(1, Count("tbl_user_login", "user_name = {0} and login_email = {1} and login_password = {2} and role_id = 2 and phone_no = '9988776655'",
             user, user + "@example.com", Hash("secret1")));
+        Assert.EndsWith("/Students/StudentHome.aspx", LoginTests.LogIn(new Browser(), user, "secret1").Url.AbsolutePath);
     }
 
     [Fact]
