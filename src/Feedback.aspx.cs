@@ -43,9 +43,11 @@ namespace MiriTra
                     lblMessage.Visible = true;
                     lblMessage.Text = "Your message send successfully.";
                 }
-                catch
+                catch (Exception ex)
                 {
-
+                    lblMessage.Visible = true;
+                    lblMessage.Text = ex.Message;
+                    return;
                 }
                 finally
                 {

@@ -16,10 +16,9 @@ namespace MiriTra
 
         protected void Page_Load(object sender, EventArgs e)
         {
-            if (!IsPostBack && Request.Cookies["loginname"] != null && Request.Cookies["PWD"] != null)
+            if (!IsPostBack && Request.Cookies["loginname"] != null)
             {
                 txtuserloginName.Text = Request.Cookies["loginname"].Value;
-                txtuserloginpass.Attributes.Add("value",Request.Cookies["PWD"].Value);
                 CheckBox1.Checked = true;
             }
         }
@@ -66,13 +65,12 @@ namespace MiriTra
                 string validate;
                 validate = scalarReturn("select count(*) from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, sypswd);
             
-            // Remember Password Security remember me option
+            // Remember me option: only the login name is kept; a password cookie from before is removed
             if (CheckBox1.Checked)
             {
                 Response.Cookies["loginname"].Value = txtuserloginName.Text;
-                Response.Cookies["PWD"].Value = txtuserloginpass.Text;
                 Response.Cookies["loginname"].Expires = DateTime.Now.AddDays(15);
-                Response.Cookies["PWD"].Expires = DateTime.Now.AddDays(15);
+                Response.Cookies["PWD"].Expires = DateTime.Now.AddDays(-1);
             }
             else
             {

@@ -28,7 +28,7 @@ namespace MiriTra
         {
             using (SqlConnection conn = new SqlConnection(CS))
             {
-                SqlCommand cmdemail = new SqlCommand("SELECT * FROM tbl_user_login WHERE user_name=@d1 and login_email=@d2", conn);
+                SqlCommand cmdemail = new SqlCommand("SELECT * FROM tbl_user_login WHERE user_name=@d1 or login_email=@d2", conn);
                 cmdemail.Parameters.AddWithValue("@d1",txtUserName.Text);
                 cmdemail.Parameters.AddWithValue("@d2",txtEmail.Text);
                 conn.Open();

@@ -159,7 +159,7 @@ namespace MiriTra
                 }
                 con.Close();
                 //--------------username already exist or not-------------------
-                cmd1 = new SqlCommand("SELECT * FROM tbl_user_login WHERE id=@d1 and login_name=@d2", con);
+                cmd1 = new SqlCommand("SELECT * FROM tbl_user_login WHERE id=@d1 or login_name=@d2", con);
                 cmd1.Parameters.AddWithValue("@d1", ddlstudentname.SelectedItem.Value);
                 cmd1.Parameters.AddWithValue("@d2", txtloginname.Text);
                 con.Open();

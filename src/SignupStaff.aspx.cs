@@ -106,9 +106,12 @@ namespace MiriTra
                     checkmobileno.ForeColor = System.Drawing.Color.Red;
                     return;
                 }
+                // The account goes to the staff member whose mobile number was checked.
+                dr1.Read();
+                hddregdid.Value = dr1["regdid"].ToString();
                 con.Close();
                 //--------------username already exist or not-------------------
-                cmd1 = new SqlCommand("SELECT * FROM tbl_user_login WHERE regdid=@d1 and login_name=@d2", con);
+                cmd1 = new SqlCommand("SELECT * FROM tbl_user_login WHERE regdid=@d1 or login_name=@d2", con);
                 cmd1.Parameters.AddWithValue("@d1", hddregdid.Value);
                 cmd1.Parameters.AddWithValue("@d2", txtloginname.Text);
                 con.Open();

@@ -49,7 +49,7 @@ namespace MiriTra.Admin
                 }
                 else
                 {
-                    int rand = random.Next(52);
+                    int rand = random.Next(characters.Length);
                     if (rand < characters.Length)
                     {
                         RandString = RandString + characters[rand].ToString();

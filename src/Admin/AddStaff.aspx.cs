@@ -173,8 +173,9 @@ namespace MiriTra.Admin
                             lblmessage.Text = "Deleted Successfully.";
                         }
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        lblmessage.Text = ex.Message;
                     }
                     finally
                     {
@@ -223,8 +224,9 @@ namespace MiriTra.Admin
                     btnupdate.Visible = false;
                     lblmessage.Text = "Staff Records Updated Successfully.";
                 }
-                catch
+                catch (Exception ex)
                 {
+                    lblmessage.Text = ex.Message;
                 }
                 finally
                 {

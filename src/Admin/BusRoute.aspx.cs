@@ -43,8 +43,9 @@ namespace MiriTra.Admin
                     gvDepartments.DataSource = ds;
                     gvDepartments.DataBind();
                 }
-                catch
+                catch (Exception ex)
                 {
+                    lblMessage.Text = ex.Message;
                 }
             }
         }
@@ -81,8 +82,10 @@ namespace MiriTra.Admin
                     ClearControls();
                     lblMessage.Text = "Saved Successfully.";
                 }
-                catch
+                catch (Exception ex)
                 {
+                    lblMessage.Text = ex.Message;
+                    return;
                 }
                 finally
                 {
@@ -141,8 +144,9 @@ namespace MiriTra.Admin
                     ClearControls();
                     lblMessage.Text = "Updated Successfully.";
                 }
-                catch
+                catch (Exception ex)
                 {
+                    lblMessage.Text = ex.Message;
                 }
                 finally
                 {
@@ -170,8 +174,9 @@ namespace MiriTra.Admin
                     FillGrid();
                     lblMessage.Text = "Deleted Successfully.";
                 }
-                catch
+                catch (Exception ex)
                 {
+                    lblMessage.Text = ex.Message;
                 }
                 finally
                 {

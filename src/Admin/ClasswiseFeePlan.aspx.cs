@@ -192,12 +192,13 @@ namespace MiriTra.Admin
         }
 
         /// <summary>
-        /// The grid is rebound after the page index changes so the new page shows current rows.
+        /// The grid is rebound after the page index changes so the new page shows current rows,
+        /// still filtered by the class chosen in ddlclass.
         /// </summary>
         protected void OnPaging(object sender, GridViewPageEventArgs e)
         {
             gvfeeplan.PageIndex = e.NewPageIndex;
-            Bindgridview();
+            ddlclass_SelectedIndexChanged(sender, e);
         }
         /// <summary>
         /// Copies the clicked row into the form for editing; it relies on the cell order feeplanid,
@@ -209,7 +210,7 @@ namespace MiriTra.Admin
             GridViewRow row = edit.NamingContainer as GridViewRow;
             txtfeeplanid.Text = ((row.Cells[0]).Text);
             ddlclassname.Text = ((row.Cells[1]).Text);
-            ddlsession.SelectedItem.Value = (((row.Cells[3]).Text));
+            ddlsession.Text = (((row.Cells[3]).Text));
             txtfeename.Text = ((row.Cells[4]).Text);
             txtfeeamount.Text = ((row.Cells[5]).Text);
              btnsubmit.Visible = false;
@@ -268,6 +269,8 @@ namespace MiriTra.Admin
                 ddlclassname.SelectedIndex = 0;
                 txtfeename.Text = string.Empty;
                 txtfeeamount.Text = string.Empty;
+                btnsubmit.Visible = true;
+                btnupdate.Visible = false;
                 Bindgridview();
             }
         }
@@ -278,6 +281,8 @@ namespace MiriTra.Admin
             ddlclassname.SelectedIndex = 0;
             txtfeename.Text = string.Empty;
             txtfeeamount.Text = string.Empty;
+            btnsubmit.Visible = true;
+            btnupdate.Visible = false;
         }
 
         /// <summary>

@@ -105,10 +105,10 @@ namespace MiriTra.Admin
             SqlDataAdapter sda = new SqlDataAdapter(cmdImage);
             DataTable dt = new DataTable();
             sda.Fill(dt);
-            if (dt.Rows.Count > 0)
+            // A student with no stored photo gets no picture.
+            if (dt.Rows.Count > 0 && dt.Rows[0]["photo"] != DBNull.Value)
             {
                 img_binary.Visible = true;
-                // A null photo is DBNull, and this cast throws for it.
                 byte[] bytes = (byte[])dt.Rows[0]["photo"];
                 string base64String = Convert.ToBase64String(bytes, 0, bytes.Length);
                 img_binary.ImageUrl = "data:image/png;base64," + base64String;

@@ -113,10 +113,10 @@ namespace MiriTra.Admin
                 SqlDataAdapter adp = new SqlDataAdapter(cmd);
                 DataTable dset = new DataTable();
                 adp.Fill(dset);
-                if (dset.Rows.Count > 0)
+                // A student with no stored photo gets no picture.
+                if (dset.Rows.Count > 0 && dset.Rows[0]["photo"] != DBNull.Value)
                 {
                     img_binary.Visible = true;
-                    // The cast needs a non-null photo, because DBNull cannot be cast to byte[].
                     // The data URI is always labelled PNG, whatever format the stored bytes are
                     // in.
                     byte[] imgbyte = (byte[])dset.Rows[0]["photo"];

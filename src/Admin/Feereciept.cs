@@ -27,6 +27,7 @@ namespace MiriTra.Admin
     public class ReceiptForm : System.Web.UI.Page
     {
         int student_id;
+        ReportDocument crystalReport;
         protected System.Web.UI.HtmlControls.HtmlForm form1;
         protected CrystalDecisions.Web.CrystalReportViewer CrystalReportViewer1;
         string CS = System.Configuration.ConfigurationManager.ConnectionStrings["VALMEMEXConnectionStr"].ConnectionString;
@@ -37,7 +38,7 @@ namespace MiriTra.Admin
             student_id = Convert.ToInt32(Request.QueryString[("studentid")].ToString());
 
 
-            ReportDocument crystalReport = new ReportDocument();
+            crystalReport = new ReportDocument();
             crystalReport.Load(Server.MapPath("studentfeeReport.rpt"));
             // student_id must be set first, since GetData reads it as the procedure parameter.
             sp_dataset ds = GetData();
@@ -94,6 +95,18 @@ namespace MiriTra.Admin
         protected void CrystalReportViewer1_Init(object sender, EventArgs e)
         {
 
+        }
+
+        /// <summary>
+        /// Closes the report once the viewer has rendered it, so no report stays open after the request.
+        /// </summary>
+        protected void Page_Unload(object sender, EventArgs e)
+        {
+            if (crystalReport != null)
+            {
+                crystalReport.Close();
+                crystalReport.Dispose();
+            }
         }
 
     }

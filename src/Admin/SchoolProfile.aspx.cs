@@ -64,32 +64,34 @@ namespace MiriTra.Admin
                 using (SqlConnection cn = new SqlConnection(CS))
                 {
                     SqlCommand cmd = new SqlCommand();
-                    string sqlStr = "Update SchoolProfile set USERNAME=@USERNAME, PASSWORD=@PASSWORD, CONFIRMPASSWORD=@CONFIRMPASSWORD, ADDRESS=@ADDRESS, TITLE=@TITLE, COMPANY=@COMPANY, PHONENO=@PHONENO, EMAIL=@EMAIL, EMAILPASSWORD=@EMAILPASSWORD where ID=" + 1;
+                    // A password box left empty keeps the password stored before.
+                    object password = txtpassword.Text == "" ? (object)DBNull.Value : Hash(txtpassword.Text);
+                    string sqlStr = "Update SchoolProfile set USERNAME=@USERNAME, PASSWORD=COALESCE(@PASSWORD, PASSWORD), CONFIRMPASSWORD=COALESCE(@CONFIRMPASSWORD, CONFIRMPASSWORD), ADDRESS=@ADDRESS, TITLE=@TITLE, COMPANY=@COMPANY, PHONENO=@PHONENO, EMAIL=@EMAIL, EMAILPASSWORD=COALESCE(@EMAILPASSWORD, EMAILPASSWORD) where ID=" + 1;
                     cn.Open();
                     cmd.CommandText = sqlStr;
                     cmd.Connection = cn;
                     cmd.Parameters.AddWithValue("@USERNAME", txtusername.Text);
-                    cmd.Parameters.AddWithValue("@PASSWORD", Hash(txtpassword.Text));
-                    cmd.Parameters.AddWithValue("@CONFIRMPASSWORD", Hash(txtconfirmpassword.Text));
+                    cmd.Parameters.AddWithValue("@PASSWORD", password);
+                    cmd.Parameters.AddWithValue("@CONFIRMPASSWORD", password);
                     cmd.Parameters.AddWithValue("@ADDRESS", txtAddress.Text);
                     cmd.Parameters.AddWithValue("@TITLE", txtTitle.Text);
                     cmd.Parameters.AddWithValue("@COMPANY", txtCompany.Text);
                     cmd.Parameters.AddWithValue("@PHONENO", txtPhone.Text);
                     cmd.Parameters.AddWithValue("@EMAIL", txtEmail.Text);
-                    cmd.Parameters.AddWithValue("@EMAILPASSWORD", Hash(txtEmailPassword.Text));
+                    cmd.Parameters.AddWithValue("@EMAILPASSWORD", txtEmailPassword.Text == "" ? (object)DBNull.Value : txtEmailPassword.Text);
                     cmd.ExecuteNonQuery();
                     cn.Close();
 
                     cn.Open();
                     {
                         //// =========== sql query for update the user detail ==================//  
-                        string updateUsermaster = "UPDATE tbl_user_login SET user_name = @user_name, login_name = @user_name, login_password=@login_password where role_id = @role_id";
+                        string updateUsermaster = "UPDATE tbl_user_login SET user_name = @user_name, login_name = @user_name, login_password=COALESCE(@login_password, login_password) where role_id = @role_id";
 
                         using (SqlCommand insertusermaster = new SqlCommand(updateUsermaster, cn))
                         {
                             insertusermaster.Parameters.AddWithValue("@role_id", 1);
                             insertusermaster.Parameters.AddWithValue("@user_name", txtusername.Text);
-                            insertusermaster.Parameters.AddWithValue("@login_password", Hash(txtpassword.Text));
+                            insertusermaster.Parameters.AddWithValue("@login_password", password);
                             insertusermaster.ExecuteNonQuery();
                             BindTextboxesValues();
                             string msg = "Your details have been saved successfully.";

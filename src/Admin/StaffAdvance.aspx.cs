@@ -123,9 +123,9 @@ namespace MiriTra.Admin
                         this.lblMessage.Text = "Saved Successfully.";
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    this.lblMessage.Text = ex.Message;
                 }
                 finally
                 {
@@ -180,6 +180,10 @@ namespace MiriTra.Admin
                 txtdate.Text = string.Empty;
                 txtamount.Text = string.Empty;
                 txtparticulars.Text = string.Empty;
+                // Back to a new entry, so the next Submit inserts instead of overwriting this advance.
+                txtadvanceid.Text = string.Empty;
+                btnsubmit.Visible = true;
+                btnUpdate.Visible = false;
                 FillGrid();
             }
         }

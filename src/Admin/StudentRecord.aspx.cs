@@ -44,8 +44,9 @@ namespace MiriTra.Admin
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
                 DataRowView dt = (DataRowView)e.Row.DataItem;
-                // Every bound row must have a Photo column holding bytes; a DBNull there makes the
-                // cast throw. The image is always labelled as jpg, whatever format was uploaded.
+                // A student with no stored photo gets no picture. The image is always labelled as
+                // jpg, whatever format was uploaded.
+                if (dt["Photo"] == DBNull.Value) return;
                 string img = "data:image/jpg;base64," + Convert.ToBase64String((byte[])dt["Photo"]);
                 (e.Row.FindControl("img_binary") as System.Web.UI.WebControls.Image).ImageUrl = img;
             }

@@ -153,9 +153,10 @@ namespace MiriTra.Admin
         //function use for INSERT new record
         protected void btnSubmit_Click(object sender, EventArgs e)
         {
-            // The student id is worked out again at submit time so the insert uses the current
-            // maximum, not the one from page load. lblregdid is not recomputed here.
+            // Both ids are worked out again at submit time so the insert uses the current
+            // maximum, not the one from page load.
             getautostudentid();
+            autoincrement_regd_id();
             using (SqlConnection conn = new SqlConnection(CS))
             {
                 using (SqlCommand cmd = new SqlCommand())

@@ -63,7 +63,7 @@ namespace MiriTra.Students
                 SqlDataAdapter sda = new SqlDataAdapter(com);
                 DataTable dt = new DataTable();
                 sda.Fill(dt);
-                if(dt.Rows.Count>0)
+                if(dt.Rows.Count>0 && dt.Rows[0]["photo"] != DBNull.Value)
                 {
                     img_binary.Visible = true;
                     byte[] bytes = (byte[])dt.Rows[0]["photo"];

@@ -76,6 +76,8 @@ namespace CrystalDecisions.CrystalReports.Engine
                 throw new LoadSaveReportException("Load report failed: " + filename);
         }
 
+        public void Close() => tables.Clear();
+
         public void SetDataSource(DataSet dataSet)
         {
             tables.Clear();

@@ -126,6 +126,21 @@ public class AdminSetupTests(Site site)
     }
 
     [Fact]
+    public void BusRouteFeeThatIsNotANumberShowsTheDatabaseError()
+    {
+        var name = Unique("R");
+        var page = admin.Post(admin.Get("Admin/BusRoute.aspx"), new() { ["txtbusroute"] = name, ["txtbusfee"] = "free" }, "btnSave");
+        Assert.Contains("Error converting data type nvarchar to numeric", page.Value("lblMessage"));
+        Assert.Equal(0L, Query("select count(*) from tblBusRoute where BusRouteName=@n", ("@n", name)));
+
+        page = admin.Post(page, new() { ["txtbusfee"] = "300" }, "btnSave");
+        page = admin.Post(page, button: ButtonNear(page, name, "Edit"));
+        page = admin.Post(page, new() { ["txtbusfee"] = "more" }, "btnUpdate");
+        Assert.Contains("Error converting data type nvarchar to numeric", page.Value("lblMessage"));
+        Assert.Equal(300.0, Convert.ToDouble(Query("select BusRouteFee from tblBusRoute where BusRouteName=@n", ("@n", name))));
+    }
+
+    [Fact]
     public void BusRouteIsDeletedByMarkingItInactive()
     {
         var name = Unique("R");
@@ -171,18 +186,26 @@ public class AdminSetupTests(Site site)
     [Fact]
     public void FeeIsViewedAndUpdated()
     {
-        var (page, classId) = FeePlanPage();
+        var (_, classId) = FeePlanPage();
+        var session = Unique("S");
+        AddSession(session);
+        var sessionId = Query("select SessionID from tblSession where Session=@n", ("@n", session)).ToString();
         var fee = Unique("F");
-        page = SubmitFee(page, classId, fee, "500");
+        admin.Post(admin.Get("Admin/ClasswiseFeePlan.aspx"), new() { ["ddlsession"] = sessionId, ["ddlclassname"] = classId, ["txtfeename"] = fee, ["txtfeeamount"] = "500" }, "btnsubmit");
+        var page = admin.Get("Admin/ClasswiseFeePlan.aspx");
         page = admin.Post(page, button: ButtonNear(page, fee, "View"));
         Assert.Equal(fee, page.Value("txtfeename"));
         Assert.Equal(classId, page.Doc.QuerySelector("select[id$='ddlclassname'] option[selected]").GetAttribute("value"));
+        Assert.Equal(session, page.Doc.QuerySelector("select[id$='ddlsession'] option[selected]").TextContent);
         Assert.Null(page.Doc.QuerySelector("input[id$='btnsubmit']"));
+        Assert.NotNull(admin.Post(page, button: "btnnew").Doc.QuerySelector("input[id$='btnsubmit']"));
         var id = page.Value("txtfeeplanid");
         page = admin.Post(page, new() { ["txtfeename"] = fee + "x", ["txtfeeamount"] = "650" }, "btnupdate");
         Assert.Contains(fee + "x", page.Text);
         Assert.Equal(650.0, Convert.ToDouble(Query("select feeamount from tblfeeplan where feeplanid=@i", ("@i", id))));
         Assert.Equal(fee + "x", Query("select feename from tblfeeplan where feeplanid=@i", ("@i", id)));
+        Assert.NotNull(page.Doc.QuerySelector("input[id$='btnsubmit']"));
+        Assert.Null(page.Doc.QuerySelector("input[id$='btnupdate']"));
     }
 
     [Fact]
@@ -208,10 +231,17 @@ public class AdminSetupTests(Site site)
         var (fee, otherFee) = (Unique("F"), Unique("F"));
         SubmitFee(admin.Get("Admin/ClasswiseFeePlan.aspx"), otherId.ToString(), otherFee, "10");
         var page = SubmitFee(admin.Get("Admin/ClasswiseFeePlan.aspx"), classId, fee, "20");
+        // Eleven more fees of the class make a second page of two rows, which paging keeps filtered.
+        for (var i = 0; i < 11; i++)
+            site.Sql("insert into tblfeeplan (classid, sessionid, feename, feeamount) values (@c, 1, @n, 5)", ("@c", classId), ("@n", Unique("F")));
         page = admin.Post(page, new() { ["ddlclass"] = classId }, target: "ddlclass");
         var grid = page.Doc.QuerySelector("table[id$='gvfeeplan']").TextContent;
         Assert.Contains(fee, grid);
         Assert.DoesNotContain(otherFee, grid);
+        var rows = Link(page, "2", null).Doc.QuerySelectorAll("table[id$='gvfeeplan'] tr").Where(r => r.QuerySelector("input[value='View']") != null).ToList();
+        Assert.Equal(2, rows.Count);
+        Assert.All(rows, r => Assert.Equal(classId, r.Children[1].TextContent));
+        site.Sql("delete from tblfeeplan where classid = @c and feeamount = 5", ("@c", classId));
 
         page = admin.Post(page, new() { ["ddlclassname"] = classId, ["txtfeename"] = "typed", ["txtfeeamount"] = "1" }, "btnnew");
         Assert.Equal("", page.Value("txtfeename") ?? "");

@@ -111,10 +111,20 @@ public class AdminStaffTests(Site site)
         Assert.Equal(4, rows.Length);
         Assert.All(rows.Skip(1).Take(2), row => Assert.StartsWith("Fx" + tag, row.Children[2].TextContent));
         Assert.Equal(["Total", "350.25"], rows[3].Children.Skip(3).Take(2).Select(c => c.TextContent));
+        Assert.Empty(admin.Post(page, new() { ["txtSearch"] = "Nobody" + tag }, "btnsearch").Doc.QuerySelectorAll("table[id$='gvadvance'] tr"));
 
         page = admin.Post(page, button: "btnClear");
         Assert.Equal(Total(Convert.ToDecimal(site.Scalar("select sum(amount) from tbladvance where IsActive = 1 and staffid in (select staffid from tblStaff)"))),
             page.Doc.QuerySelectorAll("table[id$='gvadvance'] tr").Last(tr => tr.TextContent.Contains("Total")).Children[4].TextContent);
+    }
+
+    [Fact]
+    public void AdvanceAmountThatIsNotANumberShowsTheDatabaseError()
+    {
+        var id = NewStaff("Isha " + tag);
+        var page = admin.Post(admin.Get("Admin/StaffAdvance.aspx"), new() { ["ddlstaffname"] = id.ToString(), ["txtdate"] = "2025-02-03", ["txtamount"] = "lots" }, "btnsubmit");
+        Assert.Contains("Error converting data type nvarchar to numeric", page.Value("lblMessage"));
+        Assert.Equal(0L, site.Scalar($"select count(*) from tbladvance where staffid = {id}"));
     }
 
     [Fact]
@@ -130,6 +140,11 @@ public class AdminStaffTests(Site site)
         Assert.NotNull(page.Doc.QuerySelector($"select[id$='ddlstaffname'] option[selected][value='{id}']"));
         page = admin.Post(page, new() { ["txtamount"] = "800", ["txtparticulars"] = "rent & fuel " + tag }, "btnUpdate");
         Assert.Equal(800.0, Convert.ToDouble(site.Scalar($"select amount from tbladvance where staffid = {id} and particulars = 'rent & fuel {tag}'")));
+        // The form is back to a new entry: Submit adds a second advance and leaves the first as it is.
+        Assert.Null(page.Doc.QuerySelector("input[id$='btnUpdate']"));
+        admin.Post(page, new() { ["ddlstaffname"] = id.ToString(), ["txtdate"] = "2025-03-01", ["txtamount"] = "50", ["txtparticulars"] = "bus" }, "btnsubmit");
+        Assert.Equal(2L, site.Scalar($"select count(*) from tbladvance where staffid = {id}"));
+        site.Sql("delete from tbladvance where staffid = @s and particulars = 'bus'", ("@s", id));
 
         // View then Update keeps the particulars as stored, encoded characters and empty ones alike.
         foreach (var particulars in new[] { "rent & fuel " + tag, "" })
@@ -231,6 +246,26 @@ public class AdminStaffTests(Site site)
         finally
         {
             site.Sql("update tbl_user_login set user_name = @u, login_name = @u, login_password = @p where role_id = 1", ("@u", user), ("@p", password));
+        }
+    }
+
+    [Fact]
+    public void ProfileSavedWithoutRetypingThePasswordsKeepsThem()
+    {
+        var user = site.Scalar("select user_name from tbl_user_login where role_id = 1");
+        try
+        {
+            var page = admin.Post(admin.Get("Admin/SchoolProfile.aspx"), new() { ["txtEmailPassword"] = "mail " + tag }, "btnSubmit");
+            Assert.Equal("mail " + tag, site.Scalar("select EMAILPASSWORD from SchoolProfile where ID = 1"));
+            page = admin.Post(admin.Get("Admin/SchoolProfile.aspx"), new() { ["txtPhone"] = "0700" + tag }, "btnSubmit");
+
+            Assert.Equal("0700" + tag, page.Value("txtPhone"));
+            Assert.Equal("mail " + tag, site.Scalar("select EMAILPASSWORD from SchoolProfile where ID = 1"));
+            Assert.EndsWith("/Admin/AdminHome.aspx", LoginTests.LogIn(new Browser(), page.Value("txtusername"), "admin123").Url.AbsolutePath);
+        }
+        finally
+        {
+            site.Sql("update tbl_user_login set user_name = @u, login_name = @u where role_id = 1", ("@u", user));
         }
     }
 }

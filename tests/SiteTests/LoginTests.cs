@@ -48,13 +48,15 @@ public class LoginTests
     }
 
     [Fact]
-    public void RememberMeFillsTheFormOnTheNextVisit()
+    public void RememberMeFillsTheNameOnTheNextVisitAndKeepsNoPassword()
     {
         LogIn(browser, "admin", "admin123", remember: true);
         var page = browser.Get("Login.aspx");
         Assert.Equal("admin", page.Value("txtuserloginName"));
-        Assert.Equal("admin123", page.Value("txtuserloginpass"));
+        Assert.Null(page.Doc.QuerySelector("input[id$='txtuserloginpass']").GetAttribute("value"));
+        Assert.DoesNotContain("admin123", page.Html);
         Assert.NotNull(page.Doc.QuerySelector("input[id$='CheckBox1'][checked]"));
+        Assert.DoesNotContain(browser.Cookies.GetCookies(new Uri(Site.Address)), c => c.Value == "admin123");
     }
 
     [Fact]

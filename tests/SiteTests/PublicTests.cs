@@ -75,6 +75,16 @@ public class PublicTests(Site site)
     }
 
     [Fact]
+    public void FeedbackThatCannotBeStoredSaysSoAndKeepsTheText()
+    {
+        var name = Unique("Parent ").PadRight(101, 'x');
+        var page = browser.Post(browser.Get("Feedback.aspx"), Fields("txtfullname", name, "txtmessage", "Kept"), "btnsend");
+        Assert.Contains("String or binary data would be truncated.", page.Value("lblMessage"));
+        Assert.Equal("Kept", page.Value("txtmessage").Trim());
+        Assert.Equal(0, Count("Feedback", "fullname = {0}", name));
+    }
+
+    [Fact]
     public void FeedbackClearEmptiesTheBoxes()
     {
         var page = browser.Post(browser.Get("Feedback.aspx"), Fields("txtfullname", "Someone", "txtmessage", "Hello"), "Button1");
@@ -139,6 +149,9 @@ public class PublicTests(Site site)
         Register(user, user + "@example.com", "secret1", "secret1");
         var page = Register(user, user + "@example.com", "other", "other");
         Assert.Contains("User name and password already exists", page.Text);
+        page = Register(user, "other" + user + "@example.com", "other", "other");
+        Assert.Contains("User name and password already exists", page.Text);
+        Assert.Equal(1, Count("tbl_user_login", "user_name = {0}", user));
 
         var other = Unique("user");
         page = Register(other, other + "@example.com", "secret1", "secret2");
@@ -178,16 +191,21 @@ public class PublicTests(Site site)
     [Fact]
     public void StaffSignsUpThenLogsInToTheStaffHome()
     {
-        var staffId = Convert.ToInt32(site.Scalar("select ifnull(max(staffid), 0) + 1 from tblstaff"));
+        int Staff()
+        {
+            var id = Convert.ToInt32(site.Scalar("select ifnull(max(staffid), 0) + 1 from tblstaff"));
+            site.Sql("insert into tblStaff (staffid, regdid, staffname, address, mobileno, gender, joindate, status, qualification, salary, IsActive) " +
+                "values (@id, @r, @n, 'Road 3', '9111111111', 'Female', '2026-01-01', 'Permanent', 'MA', 20000, 1)",
+                ("@id", id), ("@r", "STF" + id), ("@n", Unique("Teacher ")));
+            return id;
+        }
+        var staffId = Staff();
         var regdid = "STF" + staffId;
         var login = Unique("teacher");
-        site.Sql("insert into tblStaff (staffid, regdid, staffname, address, mobileno, gender, joindate, status, qualification, salary, IsActive) " +
-            "values (@id, @r, @n, 'Road 3', '9111111111', 'Female', '2026-01-01', 'Permanent', 'MA', 20000, 1)",
-            ("@id", staffId), ("@r", regdid), ("@n", Unique("Teacher ")));
-        Page SignUp(string mobile)
+        Page SignUp(string mobile, string loginName = null, int? staff = null)
         {
-            var page = browser.Post(browser.Get("SignupStaff.aspx"), Fields("ddlstaff", staffId.ToString()), target: "ddlstaff");
-            return browser.Post(page, Fields("txtmobileno", mobile, "txtloginname", login, "txtloginpassword", "staff1"), "btnSubmit");
+            var page = browser.Post(browser.Get("SignupStaff.aspx"), Fields("ddlstaff", (staff ?? staffId).ToString()), target: "ddlstaff");
+            return browser.Post(page, Fields("txtmobileno", mobile, "txtloginname", loginName ?? login, "txtloginpassword", "staff1"), "btnSubmit");
         }
 
         Assert.Contains("Mobile Number is not found", SignUp("9111111112").Text);
@@ -196,6 +214,13 @@ public class PublicTests(Site site)
         Assert.Contains("Records have been saved successfully. Please Login.", SignUp("9111111111").Html);
         Assert.Equal(1, Count("tbl_user_login", "regdid = {0} and login_name = {1} and login_password = {2} and role_id = 3", regdid, login, Hash("staff1")));
         Assert.Contains("You are already registered user.", SignUp("9111111111").Text);
+        Assert.Contains("You are already registered user.", SignUp("9111111111", login + "b").Text);
+        Assert.Equal(1, Count("tbl_user_login", "regdid = {0}", regdid));
+
+        // Another staff member can't take the same login name.
+        var other = Staff();
+        Assert.Contains("You are already registered user.", SignUp("9111111111", staff: other).Text);
+        Assert.Equal(0, Count("tbl_user_login", "regdid = {0}", "STF" + other));
 
         var home = LoginTests.LogIn(new Browser(), login, "staff1");
         Assert.EndsWith("/Staffs/StaffHome.aspx", home.Url.AbsolutePath);

@@ -75,7 +75,10 @@ public record Page(Uri Url, string Html, IDocument Doc)
 /// <summary>Gets pages and posts their forms back with their hidden fields, keeping cookies.</summary>
 public class Browser
 {
-    readonly HttpClient http = new(new HttpClientHandler { CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(Site.Address) };
+    public readonly CookieContainer Cookies = new();
+    readonly HttpClient http;
+
+    public Browser() => http = new(new HttpClientHandler { CookieContainer = Cookies }) { BaseAddress = new Uri(Site.Address) };
 
     public Page Get(string path) => Read(http.GetAsync(path).Result);
 

@@ -18,12 +18,12 @@ public class StudentTests(Site site)
     }
 
     /// <summary>Puts a student straight into tblStudent, returning the student id.</summary>
-    int AddStudent(string name, long classId = 1, long routeId = 1, string regdid = null)
+    int AddStudent(string name, long classId = 1, long routeId = 1, string regdid = null, bool withPhoto = true)
     {
         var id = Convert.ToInt32(site.Scalar("SELECT IFNULL(MAX(studentid), 0) + 1 FROM tblStudent"));
         site.Sql("INSERT INTO tblStudent(studentid,sessionid,classid,busrouteid,studentname,regdid,fathername,mothername,dob,gender,category,religion,admissiondate,address,mobileno,photo,studenttype) " +
                  "VALUES (@id,1,@c,@r,@n,@regd,'Father ' || @n,'Mother ' || @n,'2065-01-02','Female','SC','Buddhist','2075-03-04','Kathmandu','9800000000',@p,'Hosteller')",
-            ("@id", id), ("@c", classId), ("@r", routeId), ("@n", name), ("@regd", regdid ?? "STD00" + id), ("@p", Photo));
+            ("@id", id), ("@c", classId), ("@r", routeId), ("@n", name), ("@regd", regdid ?? "STD00" + id), ("@p", withPhoto ? Photo : DBNull.Value));
         return id;
     }
 
@@ -61,6 +61,19 @@ public class StudentTests(Site site)
             site.Scalar($"SELECT studentname||'|'||regdid||'|'||classid||'|'||busrouteid||'|'||gender||'|'||studenttype FROM tblStudent WHERE studentid={id}"));
         Assert.Equal(Convert.ToHexString(Photo), site.Scalar($"SELECT hex(photo) FROM tblStudent WHERE studentid={id}"));
         Assert.Equal(classId + "|0", site.Scalar($"SELECT classid||'|'||totaldiscount FROM tbldiscount WHERE studentid={id}"));
+    }
+
+    [Fact]
+    public void RegistrationAfterAnotherStudentWasAddedKeepsBothIdsInStep()
+    {
+        var (classId, routeId) = ClassAndRoute("Step");
+        site.Sql("INSERT INTO tblSession(SessionID,Session,Status) VALUES (6903,'2091-2092','Active')");
+        var browser = LoginTests.Admin();
+        var page = browser.Get("Admin/StudentRegistration.aspx");
+        var other = AddStudent("Otto Meanwhile");
+        browser.Post(page, new() { ["txtstudentname"] = "Stepan Step", ["ddlclass"] = classId.ToString(), ["ddlbusroute"] = routeId.ToString() },
+            "btnSubmit", files: new() { ["fuphoto"] = ("me.png", Photo) });
+        Assert.Equal("STD00" + (other + 1), site.Scalar($"SELECT regdid FROM tblStudent WHERE studentid={other + 1} AND studentname='Stepan Step'"));
     }
 
     [Fact]
@@ -142,9 +155,9 @@ public class StudentTests(Site site)
     }
 
     /// <summary>A student with a login as sign-up makes it (login name = registration id), logged in.</summary>
-    (Browser browser, Page home, int id) StudentLoggedIn(string name, long classId = 1)
+    (Browser browser, Page home, int id) StudentLoggedIn(string name, long classId = 1, bool withPhoto = true)
     {
-        var id = AddStudent(name, classId);
+        var id = AddStudent(name, classId, withPhoto: withPhoto);
         var hash = Convert.ToBase64String(SHA256.HashData(Encoding.UTF8.GetBytes("pw" + id)));
         site.Sql("INSERT INTO tbl_user_login(id,login_name,login_password,role_id) VALUES (@id,@n,@p,2)",
             ("@id", id), ("@n", "STD00" + id), ("@p", hash));
@@ -163,6 +176,23 @@ public class StudentTests(Site site)
         Assert.Equal("2065-01-02-BS", home.Value("lbldob"));
         Assert.Equal("2075-03-04-BS", home.Value("lbladmdate"));
         Assert.Equal("data:image/png;base64," + Convert.ToBase64String(Photo), home.Doc.QuerySelector("img[id$='img_binary']").GetAttribute("src"));
+    }
+
+    [Fact]
+    public void StudentWithoutAPhotoSeesTheProfileAndIsListedAndEdited()
+    {
+        var (classId, _) = ClassAndRoute("Nophoto");
+        var (_, home, id) = StudentLoggedIn("Nora Nophoto", classId, withPhoto: false);
+        Assert.Equal("2065-01-02-BS", home.Value("lbldob"));
+        Assert.Equal("9800000000", home.Value("lblmobileno"));
+
+        var admin = LoginTests.Admin();
+        Assert.Contains("Nora Nophoto", admin.Post(admin.Get("Admin/StudentRecord.aspx"), new() { ["txtSearch"] = "Nora" }, "btnsearch").Text);
+        Assert.Equal("Nora Nophoto", admin.Get($"Admin/EditStudent.aspx?studentid={id}").Value("txtstudentname"));
+        site.Sql("INSERT INTO tblfeepayment(studentid,classid,coursefee,busfee,discount,totalfee,firstinst,secondinst,thirdinst,fourthinst,totalreceived,totalbalance,feestatus) VALUES (@id,@c,100,0,0,100,0,0,0,0,0,100,'Pending')",
+            ("@id", id), ("@c", classId));
+        var payment = site.Scalar($"SELECT FPId FROM tblfeepayment WHERE studentid={id}");
+        Assert.Equal("Nora Nophoto", admin.Get($"Admin/EditFeePayment.aspx?FPId={payment}").Value("txtname"));
     }
 
     [Fact]
