@@ -30,8 +30,7 @@ namespace MiriTra
                 cn.Open();
 
                 SqlCommand cmd = new SqlCommand(q, cn);
-                string x=cmd.ExecuteScalar().ToString();
-                return x;
+                return cmd.ExecuteScalar().ToString();
             }
         }
         private string scalarReturn(string q, string loginName, string loginPassword)
@@ -43,8 +42,7 @@ namespace MiriTra
                 SqlCommand cmd = new SqlCommand(q, cn);
                 cmd.Parameters.AddWithValue("@login_name", loginName);
                 cmd.Parameters.AddWithValue("@login_password", loginPassword);
-                string x = cmd.ExecuteScalar().ToString();
-                return x;
+                return cmd.ExecuteScalar().ToString();
             }
         }
         public static string Hash(string value)

@@ -180,7 +180,7 @@ namespace MiriTra
                     con.Open();
                     cmd1 = new SqlCommand("insert into tbl_user_login (id,login_name,login_password,role_id,createddate) Values(@id,@login_name,@login_password,@role_id,@createddate)", con);
                     cmd1.Parameters.AddWithValue("@id", ddlstudentname.SelectedItem.Value);
-                    cmd1.Parameters.AddWithValue("@login_name", txtloginname.Text.Trim().ToString());
+                    cmd1.Parameters.AddWithValue("@login_name", txtloginname.Text.Trim());
                     cmd1.Parameters.AddWithValue("@login_password", Hash(txtloginpassword.Text));
                     cmd1.Parameters.AddWithValue("role_id", 2);
                     cmd1.Parameters.AddWithValue("@createddate", DateTime.Now);

@@ -131,7 +131,7 @@ namespace MiriTra
                     con.Open();
                     cmd1 = new SqlCommand("insert into tbl_user_login (regdid,login_name,login_password,role_id,createddate) Values(@regdid,@login_name,@login_password,@role_id,@createddate)", con);
                     cmd1.Parameters.AddWithValue("@regdid", hddregdid.Value);
-                    cmd1.Parameters.AddWithValue("@login_name", txtloginname.Text.Trim().ToString());
+                    cmd1.Parameters.AddWithValue("@login_name", txtloginname.Text.Trim());
                     cmd1.Parameters.AddWithValue("@login_password", Hash(txtloginpassword.Text));
                     cmd1.Parameters.AddWithValue("role_id", 3);
                     cmd1.Parameters.AddWithValue("@createddate", DateTime.Now);

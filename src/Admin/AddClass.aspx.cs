@@ -32,7 +32,7 @@ namespace MiriTra.Admin
             Command = new SqlCommand(str, myConn);
             myConn.Open();
             int Count = Convert.ToInt32(Command.ExecuteScalar()) + 1;
-            lblClassID.Text = ("VALMEMEX00" + Count);
+            lblClassID.Text = "VALMEMEX00" + Count;
             myConn.Close();
         }
 

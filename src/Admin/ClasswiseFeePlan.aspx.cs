@@ -208,11 +208,11 @@ namespace MiriTra.Admin
         {
             Button edit = sender as Button;
             GridViewRow row = edit.NamingContainer as GridViewRow;
-            txtfeeplanid.Text = ((row.Cells[0]).Text);
-            ddlclassname.Text = ((row.Cells[1]).Text);
-            ddlsession.Text = (((row.Cells[3]).Text));
-            txtfeename.Text = ((row.Cells[4]).Text);
-            txtfeeamount.Text = ((row.Cells[5]).Text);
+            txtfeeplanid.Text = row.Cells[0].Text;
+            ddlclassname.Text = row.Cells[1].Text;
+            ddlsession.Text = row.Cells[3].Text;
+            txtfeename.Text = row.Cells[4].Text;
+            txtfeeamount.Text = row.Cells[5].Text;
              btnsubmit.Visible = false;
              btnupdate.Visible = true;
         }

@@ -25,7 +25,7 @@ namespace MiriTra.Admin
 
             // A missing studentid makes the ToString call throw, and a non-numeric value makes
             // Convert.ToInt32 throw. No report is produced either way.
-            student_id = Convert.ToInt32(Request.QueryString[("studentid")].ToString());
+            student_id = Convert.ToInt32(Request.QueryString["studentid"].ToString());
           
             using (SqlConnection con = new SqlConnection(CS))
             {

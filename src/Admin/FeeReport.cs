@@ -172,8 +172,7 @@ namespace MiriTra.Admin
         {
             // A null key means no extra per-request key, so requests share cache entries by report
             // type alone.
-            string key = null;
-            return key;
+            return null;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace MiriTra.Admin
         protected void Page_Load(object sender, EventArgs e)
         {
             // A missing or non-numeric studentid throws here, before any report is loaded.
-            student_id = Convert.ToInt32(Request.QueryString[("studentid")].ToString());
+            student_id = Convert.ToInt32(Request.QueryString["studentid"].ToString());
 
 
             crystalReport = new ReportDocument();
@@ -50,9 +50,6 @@ namespace MiriTra.Admin
 
 
             CrystalReportViewer1.ReportSource = crystalReport;
-            CrystalReportViewer1.ToolPanelView = CrystalDecisions.Web.ToolPanelViewType.None;
-
-
             CrystalReportViewer1.ToolPanelView = CrystalDecisions.Web.ToolPanelViewType.None;
 
 

@@ -103,7 +103,6 @@ namespace MiriTra.Admin
                     {
                         DataTable dt = new DataTable();
                         adapter.Fill(dt);
-                        DataSet ds = new DataSet();
                         if (dt.Rows.Count > 0)
                         {
                             emailrec = true;
@@ -176,21 +175,21 @@ namespace MiriTra.Admin
         {
             string spNum = "VALMEMEX";
             Random RG = new Random();
-            for (int i = 0; (i < 4); i++)
+            for (int i = 0; i < 4; i++)
             {
-                if ((i % 2 == 0))
+                if (i % 2 == 0)
                 {
-                    spNum = (spNum + RG.Next(4).ToString());
+                    spNum = spNum + RG.Next(4).ToString();
                 }
                 else
                 {
                     int r = RG.Next(52);
-                    if ((r < characters.Length))
+                    if (r < characters.Length)
                     {
-                        spNum = (spNum + characters[r]);
+                        spNum = spNum + characters[r];
                     }
                 }
-                HiddenField1.Value = spNum.ToString();
+                HiddenField1.Value = spNum;
             }
             return spNum;
         }

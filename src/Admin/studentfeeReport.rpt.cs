@@ -173,9 +173,8 @@ namespace MiriTra.Admin
         {
             // Use the default cache key.
             // the cache key is used to find the report instance in the cache server.            
-            string key = null;
             // Returning null makes the cache use its default key for this report.
-            return key;
+            return null;
         }
     }
 }

@@ -57,7 +57,7 @@ namespace MiriTra.Students
             using (SqlConnection conn = new SqlConnection(CS))
             {
                 conn.Open();
-                int id = Convert.ToInt32((lblstudentid.Text));
+                int id = Convert.ToInt32(lblstudentid.Text);
                 SqlCommand com = new SqlCommand("Select * from tblStudent where studentid="+ id, conn);
                 com.CommandType = CommandType.Text;
                 SqlDataAdapter sda = new SqlDataAdapter(com);
