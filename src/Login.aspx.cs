@@ -54,14 +54,14 @@ namespace MiriTra
         protected void btnsignin_Click(object sender, EventArgs e)
         {
             
-                string uloginname, upassword, sypswd;
+                string uloginname, upassword, hashedpassword;
                 uloginname = txtuserloginName.Text;
                 upassword = txtuserloginpass.Text;
-                sypswd = Hash(upassword);
+                hashedpassword = Hash(upassword);
                 
                 
                 string validate;
-                validate = scalarReturn("select count(*) from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, sypswd);
+                validate = scalarReturn("select count(*) from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, hashedpassword);
             
             // Remember me option: only the login name is kept; a password cookie from before is removed
             if (CheckBox1.Checked)
@@ -79,18 +79,18 @@ namespace MiriTra
             // Validation check wether user exist in database or not
             if (validate.Equals("0"))
             {
-                string msg1 = "Invalid user name and/or password. Please Try Again.";
-                string funSuccess = "window.onload = function(){ alert('";
-                funSuccess += msg1;
-                funSuccess += "')};";
-                ClientScript.RegisterStartupScript(this.GetType(), "ErrorMessage", funSuccess, true);
+                string message = "Invalid user name and/or password. Please Try Again.";
+                string script = "window.onload = function(){ alert('";
+                script += message;
+                script += "')};";
+                ClientScript.RegisterStartupScript(this.GetType(), "ErrorMessage", script, true);
                 return;
             }
 
             
-                Session["regdid"] = scalarReturn("select id,  role_id, login_name from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, sypswd);
+                Session["regdid"] = scalarReturn("select id,  role_id, login_name from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, hashedpassword);
            
-            validate=scalarReturn("select role_id,login_name from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, sypswd);
+            validate=scalarReturn("select role_id,login_name from tbl_user_login where login_name=@login_name and login_password=@login_password", uloginname, hashedpassword);
 
             // User Role decison in database and redirect to the page of the user role
             if (validate.Equals("1"))

@@ -28,12 +28,12 @@ namespace MiriTra
         {
             using (SqlConnection conn = new SqlConnection(CS))
             {
-                SqlCommand cmdemail = new SqlCommand("SELECT * FROM tbl_user_login WHERE user_name=@d1 or login_email=@d2", conn);
-                cmdemail.Parameters.AddWithValue("@d1",txtUserName.Text);
-                cmdemail.Parameters.AddWithValue("@d2",txtEmail.Text);
+                SqlCommand cmd = new SqlCommand("SELECT * FROM tbl_user_login WHERE user_name=@d1 or login_email=@d2", conn);
+                cmd.Parameters.AddWithValue("@d1",txtUserName.Text);
+                cmd.Parameters.AddWithValue("@d2",txtEmail.Text);
                 conn.Open();
-                SqlDataReader drId = cmdemail.ExecuteReader();
-                if (drId.HasRows)
+                SqlDataReader dr = cmd.ExecuteReader();
+                if (dr.HasRows)
                 {
                     lblMessage.Text = "User name and password already exists";
                     lblMessage.ForeColor = System.Drawing.Color.Red;
@@ -46,21 +46,21 @@ namespace MiriTra
                     conn.Open();
                     if (txtPassword.Text == confirmPassword.Text)
                     {
-                        cmdemail = new SqlCommand("insert into tbl_user_login (user_name,login_name,login_email,login_password,role_id,phone_no,createddate) Values(@user_name,@user_name,@login_email,@login_password,@role_id,@phone_no,@createddate)", conn);
-                        cmdemail.Parameters.AddWithValue("user_name", txtUserName.Text);
-                        cmdemail.Parameters.AddWithValue("login_email", txtEmail.Text);
-                        cmdemail.Parameters.AddWithValue("login_password", Hash(txtPassword.Text));
-                        cmdemail.Parameters.AddWithValue("role_id", 2);
-                        cmdemail.Parameters.AddWithValue("phone_no", txtPhone.Text);
-                        cmdemail.Parameters.AddWithValue("@CreatedDate", System.DateTime.Now);
-                        cmdemail.ExecuteNonQuery();
+                        cmd = new SqlCommand("insert into tbl_user_login (user_name,login_name,login_email,login_password,role_id,phone_no,createddate) Values(@user_name,@user_name,@login_email,@login_password,@role_id,@phone_no,@createddate)", conn);
+                        cmd.Parameters.AddWithValue("user_name", txtUserName.Text);
+                        cmd.Parameters.AddWithValue("login_email", txtEmail.Text);
+                        cmd.Parameters.AddWithValue("login_password", Hash(txtPassword.Text));
+                        cmd.Parameters.AddWithValue("role_id", 2);
+                        cmd.Parameters.AddWithValue("phone_no", txtPhone.Text);
+                        cmd.Parameters.AddWithValue("@CreatedDate", System.DateTime.Now);
+                        cmd.ExecuteNonQuery();
                         conn.Close();
 
-                        string funSuccess = "Your details have been saved successfully.";
-                        string funSuccessscript = "window.onload = function(){ alert('";
-                        funSuccessscript += funSuccess;
-                        funSuccessscript += "')};";
-                        ClientScript.RegisterStartupScript(this.GetType(), "SuccessMessage", funSuccessscript, true);
+                        string message = "Your details have been saved successfully.";
+                        string script = "window.onload = function(){ alert('";
+                        script += message;
+                        script += "')};";
+                        ClientScript.RegisterStartupScript(this.GetType(), "SuccessMessage", script, true);
 
                     }
                     else

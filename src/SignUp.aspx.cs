@@ -84,11 +84,11 @@ namespace MiriTra
                     con.Close();
                     con.Dispose();
                 }
-                ResetFileds();
+                ResetFields();
             }
         }
 
-        private void ResetFileds()
+        private void ResetFields()
         {
             txtmobileno.Text = string.Empty;
             txtloginname.Text = string.Empty;
@@ -103,7 +103,7 @@ namespace MiriTra
                 {
                     if (ddlstudentname.SelectedIndex > 0)
                     {
-                        ResetFileds();
+                        ResetFields();
                         con.Open();
                         int id = Convert.ToInt32(ddlstudentname.SelectedItem.Value);
                         SqlCommand cmd = new SqlCommand("Select studentid, regdid from tblstudent where tblstudent.studentid = @studentid", con);

@@ -19,7 +19,7 @@ namespace MiriTra
             }
         }
 
-        private void ResetFileds()
+        private void ResetFields()
         {
             txtmobileno.Text = string.Empty;
             txtloginname.Text = string.Empty;
@@ -35,7 +35,7 @@ namespace MiriTra
                 {
                     if (ddlstaff.SelectedIndex > 0)
                     {
-                        ResetFileds();
+                        ResetFields();
                         con.Open();
                         int id = Convert.ToInt32(ddlstaff.SelectedItem.Value);
                         SqlCommand cmd = new SqlCommand("Select staffid, regdid from tblstaff where staffid = @staffid", con);

@@ -26,14 +26,14 @@ namespace MiriTra.Admin
 
         protected void getautostaffid()
         {
-            SqlConnection s = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["VALMEMEXConnectionStr"].ToString());
-            s.Open();
-            SqlCommand cmd = new SqlCommand("select MAX (CAST( staffid as INT)) from tblStaff", s);
+            SqlConnection con = new SqlConnection(System.Configuration.ConfigurationManager.ConnectionStrings["VALMEMEXConnectionStr"].ToString());
+            con.Open();
+            SqlCommand cmd = new SqlCommand("select MAX (CAST( staffid as INT)) from tblStaff", con);
             SqlDataReader sdr = cmd.ExecuteReader();
             if (sdr.Read())
             {
-                string s1 = sdr[0].ToString();
-                if (s1 == "")
+                string maxid = sdr[0].ToString();
+                if (maxid == "")
                 {
                     hddautostaffid.Value = "1000";
                 }
@@ -43,7 +43,7 @@ namespace MiriTra.Admin
                     hddautostaffid.Value = (Convert.ToInt64(hddautostaffid.Value) + 1).ToString();
                 }
             }
-            s.Close();
+            con.Close();
         }
 
         private void autoincrement_regd_id()

@@ -54,7 +54,7 @@ namespace MiriTra.Admin
             if (!Page.IsPostBack)
             {
                 BindControlvalues();
-                GetIMage();
+                GetImage();
             }
         }
 
@@ -97,7 +97,7 @@ namespace MiriTra.Admin
         /// Loads the student photo as a PNG data URI; it needs txtstudentid filled, so it must run
         /// after BindControlvalues.
         /// </summary>
-        private void GetIMage()
+        private void GetImage()
         {
             SqlCommand cmdImage = new SqlCommand("Select * from tblStudent where studentid=@studentid", con);
             cmdImage.Parameters.AddWithValue("@studentid", this.txtstudentid.Text);

@@ -86,7 +86,7 @@ namespace MiriTra.Admin
             DataSet ds = new DataSet();
             da.Fill(ds);
             // Columns are read by ordinal position, so this depends on tblstudent's column order.
-            // Rows[0] throws when no student matches the id. Ordinal 15 is not read here; GetIMage
+            // Rows[0] throws when no student matches the id. Ordinal 15 is not read here; GetImage
             // reads the photo by column name.
             ddlclass.Text = ds.Tables[0].Rows[0][2].ToString();
             ddlbusroute.Text = ds.Tables[0].Rows[0][3].ToString();
@@ -101,11 +101,11 @@ namespace MiriTra.Admin
             txtadmdate.Text = ds.Tables[0].Rows[0][12].ToString();
             txtaddress.Text = ds.Tables[0].Rows[0][13].ToString();
             txtmobileno.Text = ds.Tables[0].Rows[0][14].ToString();
-            GetIMage();
+            GetImage();
             ddlstudenttype.Text = ds.Tables[0].Rows[0][16].ToString();
         }
 
-        private void GetIMage()
+        private void GetImage()
         {
                 SqlCommand cmd = new SqlCommand("Select * from tblStudent where studentid=@studentid", con);
                 cmd.Parameters.AddWithValue("@studentid", studentid);

@@ -60,10 +60,10 @@ namespace MiriTra.Admin
                             // any row stops the whole bind. With no rows the grid creates no footer,
                             // so no totals are written.
                             decimal totalamount = dt.AsEnumerable().Sum(row => row.Field<decimal>("totalfee"));
-                            decimal Firstinstatllment = dt.AsEnumerable().Sum(row => row.Field<decimal>("firstinst"));
-                            decimal SecondInstall = dt.AsEnumerable().Sum(row => row.Field<decimal>("secondinst"));
-                            decimal Thirdinstatlmen = dt.AsEnumerable().Sum(row => row.Field<decimal>("thirdinst"));
-                            decimal Forthinstatlment = dt.AsEnumerable().Sum(row => row.Field<decimal>("fourthinst"));
+                            decimal Firstinstallment = dt.AsEnumerable().Sum(row => row.Field<decimal>("firstinst"));
+                            decimal Secondinstallment = dt.AsEnumerable().Sum(row => row.Field<decimal>("secondinst"));
+                            decimal Thirdinstallment = dt.AsEnumerable().Sum(row => row.Field<decimal>("thirdinst"));
+                            decimal Fourthinstallment = dt.AsEnumerable().Sum(row => row.Field<decimal>("fourthinst"));
                             decimal Receivedamount = dt.AsEnumerable().Sum(row => row.Field<decimal>("totalreceived"));
                             decimal totalbalance = dt.AsEnumerable().Sum(row => row.Field<decimal>("totalbalance"));
 
@@ -78,10 +78,10 @@ namespace MiriTra.Admin
                             // 11, 13 and 15 line up with the instalment date columns, which get no
                             // total.
                             gvFeepayments.FooterRow.Cells[7].Text = totalamount.ToString();
-                            gvFeepayments.FooterRow.Cells[8].Text = Firstinstatllment.ToString();
-                            gvFeepayments.FooterRow.Cells[10].Text = SecondInstall.ToString();
-                            gvFeepayments.FooterRow.Cells[12].Text = Thirdinstatlmen.ToString();
-                            gvFeepayments.FooterRow.Cells[14].Text = Forthinstatlment.ToString();
+                            gvFeepayments.FooterRow.Cells[8].Text = Firstinstallment.ToString();
+                            gvFeepayments.FooterRow.Cells[10].Text = Secondinstallment.ToString();
+                            gvFeepayments.FooterRow.Cells[12].Text = Thirdinstallment.ToString();
+                            gvFeepayments.FooterRow.Cells[14].Text = Fourthinstallment.ToString();
                             gvFeepayments.FooterRow.Cells[16].Text = Receivedamount.ToString();
                             gvFeepayments.FooterRow.Cells[17].Text = totalbalance.ToString();
                         }
@@ -175,10 +175,10 @@ namespace MiriTra.Admin
                         gvFeepayments.DataBind();
                        
                         decimal totalamount = myDT.AsEnumerable().Sum(row => row.Field<decimal>("totalfee"));
-                        decimal Firstinstatllment = myDT.AsEnumerable().Sum(row => row.Field<decimal>("firstinst"));
-                        decimal SecondInstall = myDT.AsEnumerable().Sum(row => row.Field<decimal>("secondinst"));
-                        decimal Thirdinstatlmen = myDT.AsEnumerable().Sum(row => row.Field<decimal>("thirdinst"));
-                        decimal Forthinstatlment = myDT.AsEnumerable().Sum(row => row.Field<decimal>("fourthinst"));
+                        decimal Firstinstallment = myDT.AsEnumerable().Sum(row => row.Field<decimal>("firstinst"));
+                        decimal Secondinstallment = myDT.AsEnumerable().Sum(row => row.Field<decimal>("secondinst"));
+                        decimal Thirdinstallment = myDT.AsEnumerable().Sum(row => row.Field<decimal>("thirdinst"));
+                        decimal Fourthinstallment = myDT.AsEnumerable().Sum(row => row.Field<decimal>("fourthinst"));
                         decimal Receivedamount = myDT.AsEnumerable().Sum(row => row.Field<decimal>("totalreceived"));
                         decimal totalbalance = myDT.AsEnumerable().Sum(row => row.Field<decimal>("totalbalance"));
 
@@ -190,10 +190,10 @@ namespace MiriTra.Admin
                         gvFeepayments.FooterRow.Cells[2].HorizontalAlign = HorizontalAlign.Right;
                         gvFeepayments.FooterRow.Cells[7].Text = totalamount.ToString();
 
-                        gvFeepayments.FooterRow.Cells[8].Text = Firstinstatllment.ToString();
-                        gvFeepayments.FooterRow.Cells[10].Text = SecondInstall.ToString();
-                        gvFeepayments.FooterRow.Cells[12].Text = Thirdinstatlmen.ToString();
-                        gvFeepayments.FooterRow.Cells[14].Text = Forthinstatlment.ToString();
+                        gvFeepayments.FooterRow.Cells[8].Text = Firstinstallment.ToString();
+                        gvFeepayments.FooterRow.Cells[10].Text = Secondinstallment.ToString();
+                        gvFeepayments.FooterRow.Cells[12].Text = Thirdinstallment.ToString();
+                        gvFeepayments.FooterRow.Cells[14].Text = Fourthinstallment.ToString();
                         gvFeepayments.FooterRow.Cells[16].Text = Receivedamount.ToString();
                         gvFeepayments.FooterRow.Cells[17].Text = totalbalance.ToString();
                     }
@@ -238,10 +238,10 @@ namespace MiriTra.Admin
                         gvFeepayments.DataSource = dt;
                         gvFeepayments.DataBind();
                         decimal totalamount = dt.AsEnumerable().Sum(row => row.Field<decimal>("totalfee"));
-                        decimal Firstinstatllment = dt.AsEnumerable().Sum(row => row.Field<decimal>("firstinst"));
-                        decimal SecondInstall = dt.AsEnumerable().Sum(row => row.Field<decimal>("secondinst"));
-                        decimal Thirdinstatlmen = dt.AsEnumerable().Sum(row => row.Field<decimal>("thirdinst"));
-                        decimal Forthinstatlment = dt.AsEnumerable().Sum(row => row.Field<decimal>("fourthinst"));
+                        decimal Firstinstallment = dt.AsEnumerable().Sum(row => row.Field<decimal>("firstinst"));
+                        decimal Secondinstallment = dt.AsEnumerable().Sum(row => row.Field<decimal>("secondinst"));
+                        decimal Thirdinstallment = dt.AsEnumerable().Sum(row => row.Field<decimal>("thirdinst"));
+                        decimal Fourthinstallment = dt.AsEnumerable().Sum(row => row.Field<decimal>("fourthinst"));
                         decimal Receivedamount = dt.AsEnumerable().Sum(row => row.Field<decimal>("totalreceived"));
                         decimal totalbalance = dt.AsEnumerable().Sum(row => row.Field<decimal>("totalbalance"));
 
@@ -253,10 +253,10 @@ namespace MiriTra.Admin
                         gvFeepayments.FooterRow.Cells[2].HorizontalAlign = HorizontalAlign.Right;
                         gvFeepayments.FooterRow.Cells[7].Text = totalamount.ToString();
 
-                        gvFeepayments.FooterRow.Cells[8].Text = Firstinstatllment.ToString();
-                        gvFeepayments.FooterRow.Cells[10].Text = SecondInstall.ToString();
-                        gvFeepayments.FooterRow.Cells[12].Text = Thirdinstatlmen.ToString();
-                        gvFeepayments.FooterRow.Cells[14].Text = Forthinstatlment.ToString();
+                        gvFeepayments.FooterRow.Cells[8].Text = Firstinstallment.ToString();
+                        gvFeepayments.FooterRow.Cells[10].Text = Secondinstallment.ToString();
+                        gvFeepayments.FooterRow.Cells[12].Text = Thirdinstallment.ToString();
+                        gvFeepayments.FooterRow.Cells[14].Text = Fourthinstallment.ToString();
                         gvFeepayments.FooterRow.Cells[16].Text = Receivedamount.ToString();
                         gvFeepayments.FooterRow.Cells[17].Text = totalbalance.ToString();
                     }

@@ -87,12 +87,12 @@ namespace MiriTra.Admin
                         //// =========== sql query for update the user detail ==================//  
                         string updateUsermaster = "UPDATE tbl_user_login SET user_name = @user_name, login_name = @user_name, login_password=COALESCE(@login_password, login_password) where role_id = @role_id";
 
-                        using (SqlCommand insertusermaster = new SqlCommand(updateUsermaster, cn))
+                        using (SqlCommand usercmd = new SqlCommand(updateUsermaster, cn))
                         {
-                            insertusermaster.Parameters.AddWithValue("@role_id", 1);
-                            insertusermaster.Parameters.AddWithValue("@user_name", txtusername.Text);
-                            insertusermaster.Parameters.AddWithValue("@login_password", password);
-                            insertusermaster.ExecuteNonQuery();
+                            usercmd.Parameters.AddWithValue("@role_id", 1);
+                            usercmd.Parameters.AddWithValue("@user_name", txtusername.Text);
+                            usercmd.Parameters.AddWithValue("@login_password", password);
+                            usercmd.ExecuteNonQuery();
                             BindTextboxesValues();
                             string msg = "Your details have been saved successfully.";
                             string script = "window.onload = function(){ alert('";

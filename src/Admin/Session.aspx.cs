@@ -91,9 +91,9 @@ namespace MiriTra.Admin
                 }
             }
         }
-        private Boolean checkemail()
+        private Boolean checksession()
         {
-            Boolean emailrec = false;
+            Boolean sessionrec = false;
             using (SqlConnection cn = new SqlConnection(CS))
             {
                 using (SqlCommand cmd = new SqlCommand("select * from tblSession where Session=@Session", cn))
@@ -105,10 +105,10 @@ namespace MiriTra.Admin
                         adapter.Fill(dt);
                         if (dt.Rows.Count > 0)
                         {
-                            emailrec = true;
+                            sessionrec = true;
                         }
                         cn.Close();
-                        return emailrec;
+                        return sessionrec;
                     }
                 }
             }

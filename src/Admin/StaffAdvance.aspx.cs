@@ -61,7 +61,7 @@ namespace MiriTra.Admin
 
                     // The sum runs over the same table that was bound, so the footer always
                     // matches the rows fetched, not just the page shown.
-                    decimal _total = dt.AsEnumerable().Sum(row => row.Field<decimal>("amount"));
+                    decimal total = dt.AsEnumerable().Sum(row => row.Field<decimal>("amount"));
                     // The footer cells are set after DataBind because FooterRow only exists once
                     // the grid has been bound, and only when it has rows.
                     if (gvadvance.FooterRow == null) return;
@@ -69,7 +69,7 @@ namespace MiriTra.Admin
                     gvadvance.FooterRow.Cells[3].HorizontalAlign = HorizontalAlign.Right;
                     // "N2" gives two decimals with group separators, so 12500.5 shows as
                     // 12,500.50.
-                    gvadvance.FooterRow.Cells[4].Text = _total.ToString("N2");
+                    gvadvance.FooterRow.Cells[4].Text = total.ToString("N2");
                 }
             }
         }
@@ -268,11 +268,11 @@ namespace MiriTra.Admin
                         gvadvance.DataBind();
 
                         // The footer total covers only the rows the search returned.
-                        decimal _total = dt.AsEnumerable().Sum(row => row.Field<decimal>("amount"));
+                        decimal total = dt.AsEnumerable().Sum(row => row.Field<decimal>("amount"));
                         if (gvadvance.FooterRow == null) return;
                         gvadvance.FooterRow.Cells[3].Text = "Total";
                         gvadvance.FooterRow.Cells[3].HorizontalAlign = HorizontalAlign.Right;
-                        gvadvance.FooterRow.Cells[4].Text = _total.ToString("N2");
+                        gvadvance.FooterRow.Cells[4].Text = total.ToString("N2");
                     }
                 }
             }

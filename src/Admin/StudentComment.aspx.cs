@@ -17,11 +17,11 @@ namespace MiriTra.Admin
         {
             if (!IsPostBack)
             {
-                BindFeedbackGV();
+                BindCommentGV();
             }
         }
         //function to get GridView Data
-        private void BindFeedbackGV()
+        private void BindCommentGV()
         {
             //declaring SQLConnection
             using (SqlConnection conn = new SqlConnection(CS))
@@ -73,7 +73,7 @@ namespace MiriTra.Admin
                     conn.Close();
                     // The grid is rebound after the delete so the removed comment disappears from
                     // the page.
-                    this.BindFeedbackGV();
+                    this.BindCommentGV();
                     // Display a confirmation message.
                     ClientScript.RegisterClientScriptBlock(GetType(), "K",
                         "swal('Deleted!', 'Record is deleted', 'success')", true);

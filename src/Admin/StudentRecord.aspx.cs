@@ -43,11 +43,11 @@ namespace MiriTra.Admin
         {
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
-                DataRowView dt = (DataRowView)e.Row.DataItem;
+                DataRowView rowView = (DataRowView)e.Row.DataItem;
                 // A student with no stored photo gets no picture. The image is always labelled as
                 // jpg, whatever format was uploaded.
-                if (dt["Photo"] == DBNull.Value) return;
-                string img = "data:image/jpg;base64," + Convert.ToBase64String((byte[])dt["Photo"]);
+                if (rowView["Photo"] == DBNull.Value) return;
+                string img = "data:image/jpg;base64," + Convert.ToBase64String((byte[])rowView["Photo"]);
                 (e.Row.FindControl("img_binary") as System.Web.UI.WebControls.Image).ImageUrl = img;
             }
         }

@@ -69,8 +69,8 @@ namespace MiriTra.Admin
             object maxId = cmd.ExecuteScalar();
             // NULL becomes 0, so the first id is 1. The prefix is fixed, so 9 gives "STD009" and
             // 123 gives "STD00123".
-            int vhNumber = (maxId == null || maxId == DBNull.Value ? 0 : Convert.ToInt32(maxId)) + 1;
-            lblregdid.Text =  "STD00" + vhNumber ;
+            int nextNumber = (maxId == null || maxId == DBNull.Value ? 0 : Convert.ToInt32(maxId)) + 1;
+            lblregdid.Text =  "STD00" + nextNumber ;
             con.Close();
 
         }
@@ -81,12 +81,12 @@ namespace MiriTra.Admin
             {
                 SqlCommand cmd = new SqlCommand("select * from tblsession where status='Active'", conn);
                 conn.Open();
-                SqlDataAdapter dt = new SqlDataAdapter(cmd);
-                DataTable dtss = new DataTable();
-                dt.Fill(dtss);
-                if (dtss.Rows.Count != 0)
+                SqlDataAdapter da = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                da.Fill(dt);
+                if (dt.Rows.Count != 0)
                 {
-                    ddlsession.DataSource = dtss;
+                    ddlsession.DataSource = dt;
                     ddlsession.DataTextField = "Session";
                     ddlsession.DataValueField = "sessionID";
                     // No placeholder is added, so the first active session is picked by default.
@@ -102,12 +102,12 @@ namespace MiriTra.Admin
             {
                 SqlCommand cmd = new SqlCommand("select * from tblClass", conn);
                 conn.Open();
-                SqlDataAdapter dt = new SqlDataAdapter(cmd);
-                DataTable dtss = new DataTable();
-                dt.Fill(dtss);
-                if (dtss.Rows.Count != 0)
+                SqlDataAdapter da = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                da.Fill(dt);
+                if (dt.Rows.Count != 0)
                 {
-                    ddlclass.DataSource = dtss;
+                    ddlclass.DataSource = dt;
                     ddlclass.DataTextField = "ClassName";
                     ddlclass.DataValueField = "ClassID";
                     ddlclass.DataBind();
@@ -122,12 +122,12 @@ namespace MiriTra.Admin
             {
                 SqlCommand cmd = new SqlCommand("select * from tblBusRoute", conn);
                 conn.Open();
-                SqlDataAdapter dt = new SqlDataAdapter(cmd);
-                DataTable dtss = new DataTable();
-                dt.Fill(dtss);
-                if (dtss.Rows.Count != 0)
+                SqlDataAdapter da = new SqlDataAdapter(cmd);
+                DataTable dt = new DataTable();
+                da.Fill(dt);
+                if (dt.Rows.Count != 0)
                 {
-                    ddlbusroute.DataSource = dtss;
+                    ddlbusroute.DataSource = dt;
                     ddlbusroute.DataTextField = "BusRouteName";
                     ddlbusroute.DataValueField = "BusRouteID";
                     ddlbusroute.DataBind();
@@ -140,9 +140,9 @@ namespace MiriTra.Admin
             using (SqlConnection conn = new SqlConnection(CS))
             {
                 SqlCommand cmd = new SqlCommand("Select Max(StudentID)+1 as StudentID from tblStudent", conn);
-                SqlDataAdapter dt = new SqlDataAdapter(cmd);
+                SqlDataAdapter da = new SqlDataAdapter(cmd);
                 DataTable dtab = new DataTable();
-                dt.Fill(dtab);
+                da.Fill(dtab);
                 if (dtab.Rows.Count > 0)
                 {
                     //Set the Id in ViewState

@@ -36,7 +36,7 @@ namespace MiriTra.Students
                                 lblfathername.Text = sdr["fathername"].ToString();
                                 lblmother.Text = sdr["mothername"].ToString();
                                 lblgender.Text = sdr["gender"].ToString();
-                                GetIMage();
+                                GetImage();
                                 lbldob.Text = sdr["dob"].ToString() +"-BS";
                                 lbladmdate.Text = sdr["admissiondate"].ToString() + "-BS";
                                 lbladdress.Text = sdr["address"].ToString();
@@ -52,7 +52,7 @@ namespace MiriTra.Students
 
             }
         }
-        private void GetIMage()
+        private void GetImage()
         {
             using (SqlConnection conn = new SqlConnection(CS))
             {
